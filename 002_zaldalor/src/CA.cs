@@ -19,9 +19,7 @@ namespace zaldalor
                 WriteOutput("<ERROR> NO COMMAND SPECIFIED");
                 Environment.Exit(1);
             }
-            // Only "\n" is removed, so a "\r" left by a CRLF file stays in the command and the
-            // dictionary lookup in Main misses it.
-            return File.ReadAllText("command").Replace("\n","");
+            return File.ReadAllText("command").Replace("\n","").Replace("\r","");
         }
 
         public static string[] GetParams()

@@ -25,8 +25,8 @@ namespace zaldalor
             AppDomain.CurrentDomain.UnhandledException += UnhandledExceptionTrapper;
             if (!Directory.Exists("C:\\3S\\ShootPro"))
             {
-                // Execution continues after this message, so the final WriteOutput overwrites it.
                 CA.WriteOutput("THIS USER DOES NOT HAVE SHOOT PRO API CANNOT RUN WITHOUT SHOOT PRO");
+                Environment.Exit(1);
             }
             SetupActions();
             SSS_API.AuthenticateAPI("YOUR_API_KEY");
