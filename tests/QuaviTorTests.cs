@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using QuaviTor;
 using Xunit;
 
@@ -37,6 +38,7 @@ namespace Tests
         {
             Assert.Equal("State, Member#, Name, Class, Special Group, Score\nCO, 12 11111, Ann, A, LADY, 195\n", WorkDir.Command("GETHOA", "true", "false", "true"));
             Assert.Equal("NE, 12 22222, Bob, B, , 190\n", WorkDir.Command("GETHAA", "false", "false", "false"));
+            Assert.Null(Type.GetType("EDBLINK, QuaviTor").GetField("conn", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null));
         }
 
         [Fact]

@@ -28,7 +28,10 @@ namespace Tests
             Assert.Equal(0, Run(WorkDir.Dir, "Version\r\n", null, out string results));
             Assert.Equal("FILESYSTEM API VERSION : 0.5", results);
             Assert.False(File.Exists(Path.Combine(WorkDir.Dir, "command")));
-            Run(WorkDir.Dir, "Version", "DLL", out results);
+            // a day-first culture, as on a British machine
+            Environment.SetEnvironmentVariable("LC_ALL", "en_GB.UTF-8");
+            try { Run(WorkDir.Dir, "Version", "DLL", out results); }
+            finally { Environment.SetEnvironmentVariable("LC_ALL", null); }
             Assert.Equal("DLL API VERSION 1.0.3", results);
             Assert.False(File.Exists(Path.Combine(WorkDir.Dir, "params")));
         }
@@ -67,7 +70,7 @@ namespace Tests
             Assert.Equal(0, Run(WorkDir.Dir, "version", null, out results));
             Assert.Equal("<ERROR> COMMAND NOT FOUND!!", results);
             Assert.Equal(1, Run(WorkDir.Dir, "GETHOA", "true,maybe,false", out results));
-            Assert.Null(results);
+            Assert.Equal("<ERROR> String was not recognized as a valid Boolean.", results);
             Assert.Contains("System.FormatException", File.ReadAllText(Path.Combine(WorkDir.Dir, "API_ERROR_LOG")));
         }
 

@@ -17,7 +17,7 @@ internal static class EDBLINK
         if (conn?.State == System.Data.ConnectionState.Open) { return; } // if the connection is already open no need to do anything with it
         else // Otherwise clear and open anew
         {
-            conn = new EDBConnection("CHARSET=ANSI;TYPE=Remote;PORT=12010;HOST=" + File.ReadAllText(@"C:\3s\ShootPro\Data\Server_HostName.txt") + ";UID=software;PWD=<password>;PING=true;PINGINTERVAL=60;DATABASE=ShootProData;READONLY=FALSE;");
+            conn = new EDBConnection("CHARSET=ANSI;TYPE=Remote;PORT=12010;HOST=" + File.ReadAllText(@"C:\3s\ShootPro\Data\Server_HostName.txt").Trim() + ";UID=software;PWD=<password>;PING=true;PINGINTERVAL=60;DATABASE=ShootProData;READONLY=FALSE;");
             conn.Open();
         }
     }

@@ -39,7 +39,7 @@ namespace zaldalor
             // The marker must appear only after the results file is complete, because the caller
             // reads results once the marker exists.
             Thread.Sleep(100);
-            File.Create("done.alarm");
+            File.Create("done.alarm").Dispose();
             // With a debugger attached, the input files are kept so the same command can be rerun.
             if (System.Diagnostics.Debugger.IsAttached)
             {

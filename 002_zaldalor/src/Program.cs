@@ -49,14 +49,15 @@ namespace zaldalor
         }
 
         /// <summary>
-        /// Any uncaught exception, including a bad bool or int in params, ends up here. Neither
-        /// results nor the marker is written, and the process waits for Enter before exiting with
-        /// code 1.
+        /// Any uncaught exception, including a bad bool or int in params, ends up here. Its message
+        /// is written as the results, then the marker, and the process waits for Enter before
+        /// exiting with code 1.
         /// </summary>
         private static void UnhandledExceptionTrapper(object sender, UnhandledExceptionEventArgs e)
         {
             Console.WriteLine(e.ExceptionObject.ToString());
             File.AppendAllText("API_ERROR_LOG", "\n[" + DateTime.Now.ToString("MM/dd/yyyy hh:mm tt") + "]\n\n" + e.ExceptionObject.ToString() + "\n\n===================================================================================================================");
+            CA.WriteOutput("<ERROR> " + ((Exception)e.ExceptionObject).Message);
             Console.WriteLine(@"Press Enter to continue");
             Console.ReadLine();
             Environment.Exit(1);

@@ -73,6 +73,6 @@ namespace QuaviTor
         /// API_VERSION has the version of this API and the ReleaseDate
         /// </summary>
         public static System.Version API_VERSION = new System.Version(1, 0, 3);
-        public static System.DateTime ReleaseDate = System.DateTime.Parse("03/17/2019");
+        public static System.DateTime ReleaseDate = System.DateTime.Parse("03/17/2019", System.Globalization.CultureInfo.InvariantCulture);
     }
 }

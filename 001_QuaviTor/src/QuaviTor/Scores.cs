@@ -127,6 +127,7 @@ namespace QuaviTor
                 };
                 returnarray.Add(row);
             }
+            EDBLINK.EndConnection();
             return returnarray.ToArray();
         }
         public static class WriteBack
