@@ -21,17 +21,16 @@ namespace QuaviTor
         {
             if (!SSS_API.IsAuthenticated(false)) return null;
             API_CC.EventWithinRange(Event);
-            int EventNumber = Event;
             EDBLINK.StartConnection();
             List<string[]> ScoresArray = new List<string[]>();
             if (Provide_Header_Row) { ScoresArray.Add(new string[] { "State", "Squad", "Member#", "Name", "Class", "Category", "ShotAt", "Trap1", "Trap2", "Trap3", "Trap4", "Trap5", "Trap6", "Trap7", "Trap8", "Total Score" }); }
             bool isTOYT = TournamentData.GetEventData(Event)[1].ToUpper() == "H";
-            string[] staticData = Shooter.GetTargetsOnlyShooters();
-            var reader = EDBLINK.GetReader($"SELECT ATA, NAME, E{EventNumber}S, E{EventNumber}_Scores, GRP{EventNumber}, State, SPCL FROM ShScores WHERE E{EventNumber}S > 0 AND E{EventNumber}_Scores<>''");
+            string[] targetsOnlyShooters = Shooter.GetTargetsOnlyShooters();
+            var reader = EDBLINK.GetReader($"SELECT ATA, NAME, E{Event}S, E{Event}_Scores, GRP{Event}, State, SPCL FROM ShScores WHERE E{Event}S > 0 AND E{Event}_Scores<>''");
             while (reader.Read())
             {
                 string ATA             = reader[0].ToString();
-                if (isTOYT & SkipTargetsOnlyShooters && staticData.Contains(ATA)) { continue; }
+                if (isTOYT & SkipTargetsOnlyShooters && targetsOnlyShooters.Contains(ATA)) { continue; }
                 int[] TrapArray        = SSSCommonClass.BreakScoreString(reader[3].ToString());
                 string name            = reader[1].ToString();
                 string squad           = reader[2].ToString();
@@ -102,18 +101,18 @@ namespace QuaviTor
             if (Provide_Header_Row) { returnarray.Add(new string[] { "State", "Member#", "Name", "Class", "Special Group", "Score" }); }
 
             // Set the instruction wether to use starting class or current, defaults to CURRENT class if argument is false
-            Int32 tableIDX;
-            if (UseStartingClass) { tableIDX = 4; } else { tableIDX = 5; }
+            Int32 classIDX;
+            if (UseStartingClass) { classIDX = 4; } else { classIDX = 5; }
 
-            string ANDCol = "SELECT STATE, ATA, NAME, SPCL, ST_SCLS, SCLS, HOA, HAA FROM SHSCORES WHERE ";
+            string query = "SELECT STATE, ATA, NAME, SPCL, ST_SCLS, SCLS, HOA, HAA FROM SHSCORES WHERE ";
 
             // determine if using HOA or HAA depending on argument
-            int IDXofArray; // Determines the value that is expected from the data reader by index - will either return under HOA or HAA
-            if (HOA) { ANDCol += "HOA>0"; IDXofArray = 6; }
-            else { ANDCol += "HAA>0"; IDXofArray = 7; }
+            int scoreIDX; // Determines the value that is expected from the data reader by index - will either return under HOA or HAA
+            if (HOA) { query += "HOA>0"; scoreIDX = 6; }
+            else { query += "HAA>0"; scoreIDX = 7; }
 
             // Get data and execute the method
-            var reader = EDBLINK.GetReader(ANDCol);
+            var reader = EDBLINK.GetReader(query);
             while (reader.Read())
             {
                 // Sort out values needed from database
@@ -121,9 +120,9 @@ namespace QuaviTor
                     reader[0].ToString(),
                     reader[1].ToString(),
                     reader[2].ToString(),
-                    reader[tableIDX].ToString(),
+                    reader[classIDX].ToString(),
                     reader[3].ToString(),
-                    reader[IDXofArray].ToString()
+                    reader[scoreIDX].ToString()
                 };
                 returnarray.Add(row);
             }
