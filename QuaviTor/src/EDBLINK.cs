@@ -87,7 +87,7 @@ internal static class EDBLINK
         string[] data = GetColumnValues(reader, index);
         foreach (string sItem in data)
         {
-            string item = sItem?.ToString().Replace(" ", "").Replace("$", "") ?? null;
+            string item = sItem?.Replace(" ", "").Replace("$", "");
             if (item == null) 
             {
                 item = "0.00";

@@ -33,12 +33,12 @@ namespace zaldalor
             Console.WriteLine(Directory.GetCurrentDirectory());
             var inp = CA.GetCommand();
             parms = CA.GetParams();
-            Action outpt;
+            Action action;
             // Command names are matched case-sensitively and exactly; an unknown name produces the
             // error text instead of exiting.
-            if (commands.TryGetValue(inp, out outpt))
+            if (commands.TryGetValue(inp, out action))
             {
-                outpt();
+                action();
             }
             else
             {
